@@ -495,9 +495,9 @@ namespace Engine
         /// </summary>
         public SingleLineSlotMachine Clone()
         {
-            // The clone shares Buckets, CompleteLosses, LossBuckets and WinBuckets by reference.
-            // MysteryPossibilities starts as a new empty dictionary, and Features and
-            // jackpotMachine are not set.
+            // The clone shares Buckets, CompleteLosses, LossBuckets and WinBuckets by reference,
+            // and gets its own list of the same features. MysteryPossibilities starts as a new
+            // empty dictionary, and jackpotMachine is not set.
             return new SingleLineSlotMachine()
             {
                 LocalConfig = this.LocalConfig,
@@ -505,6 +505,7 @@ namespace Engine
                 CompleteLosses = this.CompleteLosses,
                 LossBuckets = this.LossBuckets,
                 WinBuckets = this.WinBuckets,
+                Features = new List<ISlotFeature>(this.Features),
                 Rand = new Random(this.Rand.Next()), // new instance of Random based on sequence of this.Rand
             };
         }
@@ -1423,7 +1424,7 @@ namespace Engine
 
                     if (matches != null)
                     {
-                        hint = new SLNearHitHint(config, index, j, true, partialPayline);
+                        hint = new SLNearHitHint(config, index, j, false, partialPayline);
                         return true;
                     }
                 }
@@ -1786,6 +1787,7 @@ namespace Engine
                         List<int> shifts=null;
                         List<int> indexes = new List<int>(new int[ReelCount]);
                         PaylineSymbols payline = ReelPositionToSinglePayline(IndexToReelPosition(ind, indexes), out shifts);
+                        rfe.PopulateShiftMasks(shifts);
 
                         // Standard wins write the base amount, with no wild multiplier.
                         rfe.Winnings = new List<Resource>() { new Resource() { Name = kv.Key.Payout.RewardType, Count = kv.Key.Payout.Amount } }; ;

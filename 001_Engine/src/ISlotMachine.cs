@@ -1,0 +1,9 @@
+namespace Engine
+{
+	/// <summary>
+	/// Marks a slot machine.
+	/// </summary>
+	public interface ISlotMachine
+	{
+	}
+}

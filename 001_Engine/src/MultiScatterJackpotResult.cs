@@ -1,0 +1,12 @@
+namespace Engine
+{
+	public class MultiScatterJackpotResult
+	{
+		public MultiScatterJackpotResult()
+		{
+		}
+
+		public int SymbolCount { get; set; }
+		public double Amount { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Engine
+{
+	public class WinningProgressiveJackpot : WinningJackpot
+	{
+		public WinningProgressiveJackpot()
+		{
+		}
+	}
+}

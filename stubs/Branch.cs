@@ -1,0 +1,30 @@
+// Stand-in for the Branch deep-link SDK: a plain replacement that calls back at once with the referring link
+// object the platform would hand over, which the host may set (none by default).
+using System.Collections.Generic;
+
+public class BranchUniversalObject
+{
+	public Dictionary<string, string> metadata = new Dictionary<string, string>();
+}
+
+public class BranchLinkProperties
+{
+}
+
+public class Branch
+{
+	public delegate void BranchCallbackWithBranchUniversalObject(BranchUniversalObject universalObject, BranchLinkProperties linkProperties, string error);
+
+	/// <summary>The object of the link the app was opened with; set by the host.</summary>
+	public static BranchUniversalObject LatestReferringObject;
+
+	public static void initSession(BranchCallbackWithBranchUniversalObject callback)
+	{
+		callback(LatestReferringObject, new BranchLinkProperties(), null);
+	}
+
+	public static BranchUniversalObject getLatestReferringBranchUniversalObject()
+	{
+		return LatestReferringObject;
+	}
+}
