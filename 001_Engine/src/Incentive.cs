@@ -27,11 +27,11 @@ namespace Engine
 		}
 
 		/// <summary>
-		/// Cancels the incentive, so it no longer pays.
+		/// Cancels what the incentive has scheduled. A plain incentive schedules nothing, so it
+		/// stays as it is and may be added again; subclasses cancel their notification.
 		/// </summary>
 		public virtual void Clear()
 		{
-			Collected = true;
 		}
 
 		public virtual Incentive DeepCopy()
