@@ -6,8 +6,7 @@ public static class Util
 {
     public enum DecimalFormat
     {
-        OptionalDecimals,   // two decimals, shown only when the amount is not whole
-        NoDecimals
+        OptionalDecimals    // two decimals, shown only when the amount is not whole
     }
 
     // Notifications are only delivered between 9:00 and 22:00 local time.
@@ -29,9 +28,7 @@ public static class Util
             else if (size >= 1e3) { amount /= 1e3; suffix = "K"; }
         }
 
-        string pattern = decimalFormat == DecimalFormat.NoDecimals ? "#,##0" : "#,##0.##";
-
-        string text = amount.ToString(pattern, CultureInfo.InvariantCulture) + suffix;
+        string text = amount.ToString("#,##0.##", CultureInfo.InvariantCulture) + suffix;
         return showSign && amount > 0 ? "+" + text : text;
     }
 
