@@ -41,7 +41,7 @@ static class Program
         ChallengeManager.Instance.ActiveChallenge = ChallengeManager.Instance.Challenges[0];
 
         // The start and the slot machine screen.
-        PersistedLogicManager start = Add<PersistedLogicManager>("PersistedLogicManager");
+        Add<PersistedLogicManager>("PersistedLogicManager");
         SlotMachineUI machineUI = Add<SlotMachineUI>("SlotMachineUI");
         machineUI.CreditsText = Add<tk2dTextMesh>("Credits", machineUI.transform);
         machineUI.ExpText = Add<tk2dTextMesh>("Exp", machineUI.transform);
@@ -103,7 +103,6 @@ static class Program
         slide.AddComponent<VFX_TweenOnActivate>();
 
         Scene.SetActive(true);
-        start.UI.CurrentSlotMachineUI = machineUI;
 
         // Unity's frames, in real time (the tooltip times itself by the clock).
         for (int frameNumber = 0; frameNumber < 56; frameNumber++)

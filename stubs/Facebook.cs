@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK (Facebook.Unity) used as the sign-in service: a plain replacement that calls back
-// at once with the app link the platform would hand over, which the host may set (none by default).
+// at once with the app link, target URL and error the platform would hand over, which the host may set (none by default).
 namespace Facebook.Unity
 {
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
@@ -20,9 +20,12 @@ namespace Facebook.Unity
 		/// <summary>The link the app was opened with; set by the host.</summary>
 		public static string AppLinkUrl;
 
+		/// <summary>The app link's target URL and the error the platform reports; set by the host.</summary>
+		public static string AppLinkTargetUrl, AppLinkError;
+
 		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
 		{
-			callback(new AppLinkResult(AppLinkUrl));
+			callback(new AppLinkResult(AppLinkUrl, AppLinkTargetUrl, AppLinkError));
 		}
 
 		public static class Mobile
@@ -32,20 +35,22 @@ namespace Facebook.Unity
 
 			public static void FetchDeferredAppLinkData(FacebookDelegate<IAppLinkResult> callback)
 			{
-				callback(new AppLinkResult(DeferredAppLinkUrl));
+				callback(new AppLinkResult(DeferredAppLinkUrl, null, null));
 			}
 		}
 
 		private class AppLinkResult : IAppLinkResult
 		{
-			public AppLinkResult(string url)
+			public AppLinkResult(string url, string targetUrl, string error)
 			{
 				Url = url;
+				TargetUrl = targetUrl;
+				Error = error;
 			}
 
 			public string Url { get; private set; }
-			public string TargetUrl { get { return null; } }
-			public string Error { get { return null; } }
+			public string TargetUrl { get; private set; }
+			public string Error { get; private set; }
 		}
 	}
 }

@@ -71,9 +71,8 @@ public class GameTests
 		ChallengeManager.Instance.Challenges.Add(new Challenge("active", 10));
 		ChallengeManager.Instance.ActiveChallenge = ChallengeManager.Instance.Challenges[0];
 		BadgeUIDialog dialog = Dialog();
-		int events = StatsManager.Instance.Events.Count;
 
-		dialog.Init("lobby");
+		string log = Scene.Log(() => dialog.Init("lobby"));
 
 		BadgeUIItem[] items = dialog.ScrollingPanel.transform.GetComponentsInChildren<BadgeUIItem>();
 		Assert.Equal(new[] { "active", "c8", "c7", "c6", "c5", "c4", "c3", "c2", "c1" }.Select(k => "badge_" + k), items.Select(i => i.Icon.spriteName));
@@ -82,9 +81,7 @@ public class GameTests
 		Assert.Equal(new[] { -2.3f, 0.4f, -3.1f, 1.2f, 2.5f, -3.1f, 1.5f, -1.9f, -2.3f }, items.Select(i => i.Icon.transform.localRotation.eulerAngles.z));
 		Assert.False(dialog.ComingSoonText.gameObject.activeSelf);
 		Assert.Equal(260f, dialog.ScrollingArea.ContentLength);
-		KeyValuePair<string, Dictionary<string, object>> logged = Assert.Single(StatsManager.Instance.Events.Skip(events));
-		Assert.Equal("challengeBookViewed", logged.Key);
-		Assert.Equal("lobby", logged.Value["source"]);
+		Assert.Contains("Stats event challengeBookViewed {source=lobby}", log);
 	}
 
 	[Fact]

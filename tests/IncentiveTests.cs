@@ -14,8 +14,6 @@ public class IncentiveTests : IDisposable
 	static readonly string SavePath = Path.Combine(Path.GetTempPath(), "incentive-tests-user.json");
 	static User User => UserManager.Instance.User;
 	static IncentiveManager Incentives => IncentiveManager.Instance;
-	static StatsManager Stats => StatsManager.Instance;
-	static KeyValuePair<string, Dictionary<string, object>> LastEvent => Stats.Events.Last();
 
 	// The game's start object, as the first scene holds it, started once for every test here.
 	static IncentiveTests()
@@ -41,6 +39,7 @@ public class IncentiveTests : IDisposable
 	{
 		FB.AppLinkUrl = null;
 		FB.Mobile.DeferredAppLinkUrl = null;
+		FB.AppLinkTargetUrl = FB.AppLinkError = Branch.SessionError = null;
 		Branch.LatestReferringObject = null;
 		PersistedLogicManager.Instance.UI.CurrentSlotMachineUI = null;
 	}
@@ -50,6 +49,17 @@ public class IncentiveTests : IDisposable
 		string id = Guid.NewGuid().ToString("N");
 		GameServer.AddRewardLink(id, resource, amount, "Enjoy " + id);
 		return id;
+	}
+
+	static string Link(string id)
+	{
+		return PlatformConstants.LINK_SCHEME + "://linkid/" + id;
+	}
+
+	// The start of the deepLink event's line in the log, up to the link id.
+	static string DeepLinkEvent(string status, string id)
+	{
+		return "Stats event deepLink {parseStatus=" + status + ", linkApp=" + PlatformConstants.LINK_SCHEME + ", linkHost=LinkId, linkId=" + id;
 	}
 
 	static string Open(string url)
@@ -67,7 +77,7 @@ public class IncentiveTests : IDisposable
 	public void StartClaimsTheDeferredLinkReward()
 	{
 		string id = RewardLink(amount: 2500);
-		FB.Mobile.DeferredAppLinkUrl = "WarSlotsOne://linkid/" + id;
+		FB.Mobile.DeferredAppLinkUrl = Link(id);
 		double credits = User.Credits;
 
 		new GameObject("Start").AddComponent<PersistedLogicManager>();
@@ -77,24 +87,21 @@ public class IncentiveTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData("WarSlotsOne://linkid/{0}", "Credits")]
-	[InlineData("https://x.example/?linkid={0}&x=1", "Diamonds")]
+	[InlineData("{0}://linkid/{1}", "Credits")]
+	[InlineData("https://x.example/?linkid={1}&x=1", "Diamonds")]
 	public void DeepLinkRewardIsCheckedWithTheServerCreditedLoggedAndShown(string url, string resource)
 	{
 		string id = RewardLink(resource);
 		SlotMachineUI machine = new GameObject("Machine").AddComponent<SlotMachineUI>();
 		machine.CreditsText = Scene.Add<tk2dTextMesh>("Credits", machine.gameObject);
 		machine.ExpText = Scene.Add<tk2dTextMesh>("Exp", machine.gameObject);
-		PersistedLogicManager.Instance.UI.CurrentSlotMachineUI = machine;
-		double before = Amount(resource), inflow = Stats.GetHeartbeatTotal("Inflow", "DeepLink");
+		double before = Amount(resource);
 
-		string log = Open(string.Format(url, id));
+		string log = Open(string.Format(url, PlatformConstants.LINK_SCHEME, id));
 
 		Assert.Equal(before + 1000, Amount(resource));
-		Assert.Equal(inflow + (resource == "Credits" ? 1000 : 0), Stats.GetHeartbeatTotal("Inflow", "DeepLink"));
-		Assert.Equal("deepLink", LastEvent.Key);
-		Assert.Equal("success", LastEvent.Value["parseStatus"]);
-		Assert.Equal(id, LastEvent.Value["linkId"]);
+		Assert.Equal(resource == "Credits", log.Contains("Stats heartbeat Inflow DeepLink 1000"));
+		Assert.Contains(DeepLinkEvent("success", id) + ", parseRewardAmount=1000, parseRewardResource=" + resource + "}", log);
 		Assert.Contains("Dialog: Congratulations! - Enjoy " + id, log);
 		Assert.Contains(id, User.CollectedIncentives);
 		Assert.Equal(User.Credits.ToString("#,##0", CultureInfo.InvariantCulture), machine.CreditsText.text);
@@ -103,19 +110,17 @@ public class IncentiveTests : IDisposable
 	[Fact]
 	public void ClaimedLinkIsNotPaidAgainNorSentToTheServer()
 	{
-		Open("WarSlotsOne://linkid/" + RewardLink());
+		Open(Link(RewardLink()));
 		double credits = User.Credits;
-		int events = Stats.Events.Count;
-		Incentives.CheckAppLink();
-		Assert.Equal(events, Stats.Events.Count);
+		Assert.DoesNotContain("Stats event", Scene.Log(Incentives.CheckAppLink));
 
 		// Claimed in an earlier session: refused here, the server is never asked.
 		string earlier = RewardLink();
 		User.CollectedIncentives.Add(earlier);
-		string log = Open("WarSlotsOne://linkid/" + earlier);
+		string log = Open(Link(earlier));
 
 		Assert.Equal(credits, User.Credits);
-		Assert.Equal("alreadyCollected", LastEvent.Value["parseStatus"]);
+		Assert.Contains(DeepLinkEvent("alreadyCollected", earlier) + "}", log);
 		Assert.Contains("Dialog:  - Sorry, you've already claimed this reward.", log);
 		Assert.Equal("success", GameServer.Call("checkIncentive", new Dictionary<string, object> { { "linkId", earlier } })["response"]);
 	}
@@ -126,23 +131,24 @@ public class IncentiveTests : IDisposable
 		string id = Guid.NewGuid().ToString("N");
 		double credits = User.Credits;
 
-		string log = Open("WarSlotsOne://linkid/" + id);
+		string log = Open(Link(id));
 
-		Assert.Equal("deepLink", LastEvent.Key);
-		Assert.Equal("failure", LastEvent.Value["parseStatus"]);
+		Assert.Contains(DeepLinkEvent("failure", id) + "}", log);
 		Assert.Contains("Dialog:  - Sorry! This link is not valid.", log);
 		Assert.Equal(credits, User.Credits);
 		Assert.DoesNotContain(id, User.CollectedIncentives);
 	}
 
 	[Theory]
-	[InlineData("WarSlotsOne://linkid/?x=1", 0)]
-	[InlineData("WarSlotsOne://other/x", 1)]
-	[InlineData("WarSlotsOne://linkid", 2)]
+	[InlineData("{0}://linkid/?x=1", 0)]
+	[InlineData("{0}://other/x", 1)]
+	[InlineData("{0}://linkid", 2)]
+	[InlineData("https://promo.example.org/claim?linkid=&ref=2", 3)]
 	[InlineData("https://x.example/?a=1", 4)]
 	[InlineData("not a link", 5)]
 	public void MalformedLinkIsLoggedAndNotClaimed(string url, int reason)
 	{
+		url = string.Format(url, PlatformConstants.LINK_SCHEME);
 		string log = Open(url);
 
 		Assert.Contains("Error: Malformed DeepLink " + reason + ": " + url, log);
@@ -157,11 +163,11 @@ public class IncentiveTests : IDisposable
 		GameServer.AddExperimentLink(odd, "TestExpC, TestExpD", "5", "");
 		try
 		{
-			Open("WarSlotsOne://linkid/" + id);
+			string log = Open(Link(id));
 			Assert.Equal((3, 4), (UserManager.Instance.GetExperimentOverride("TestExpA"), UserManager.Instance.GetExperimentOverride("TestExpB")));
-			Assert.Equal("deepLinkExperimentOverride", LastEvent.Key);
+			Assert.Contains("Stats event deepLinkExperimentOverride {linkApp=" + PlatformConstants.LINK_SCHEME + ", linkHost=LinkId, linkId=" + id, log);
 
-			string log = Open("WarSlotsOne://linkid/" + odd);
+			log = Open(Link(odd));
 			Assert.Contains("Warning: Experiment Deeplink has mismatched names / values!", log);
 			Assert.Equal(0, UserManager.Instance.GetExperimentOverride("TestExpC"));
 		}
@@ -183,6 +189,35 @@ public class IncentiveTests : IDisposable
 
 		Assert.Equal(credits + 1000, User.Credits);
 		Assert.Contains(id, User.CollectedIncentives);
+	}
+
+	[Fact]
+	public void AppLinkWithOnlyATargetUrlIsClaimed()
+	{
+		string id = RewardLink();
+		double credits = User.Credits;
+		FB.AppLinkTargetUrl = Link(id);
+
+		Incentives.CheckAppLink();
+
+		Assert.Equal(credits + 1000, User.Credits);
+		Assert.Contains(id, User.CollectedIncentives);
+	}
+
+	[Fact]
+	public void LinkResultsWithAnErrorAreLoggedAndClaimNothing()
+	{
+		FB.AppLinkError = "app link failed";
+		Branch.SessionError = "session failed";
+		Branch.LatestReferringObject = new BranchUniversalObject { metadata = { { "LinkId", RewardLink() } } };
+		double credits = User.Credits;
+
+		string log = Open(Link(RewardLink()));
+
+		Assert.Contains("Error: app link failed", log);
+		Assert.Contains("Warning: session failed", log);
+		Assert.Equal(credits, User.Credits);
+		Assert.Empty(User.PendingLinkIncentives);
 	}
 
 	[Fact]
@@ -216,12 +251,14 @@ public class IncentiveTests : IDisposable
 	{
 		Incentive due = Window(-1, 60, 100), expired = Window(-120, -60, 200), later = Window(60, 120, 400);
 		User.PendingIncentives.AddRange(new[] { due, expired, later });
-		double credits = User.Credits, inflow = Stats.GetHeartbeatTotal("Inflow", "Incentive");
+		double credits = User.Credits;
+		List<Incentive> collected = null;
 
-		Assert.Equal(new[] { due }, Incentives.CollectRewards());
+		string log = Scene.Log(() => collected = Incentives.CollectRewards());
 
+		Assert.Equal(new[] { due }, collected);
 		Assert.Equal(credits + 100, User.Credits);
-		Assert.Equal(inflow + 100, Stats.GetHeartbeatTotal("Inflow", "Incentive"));
+		Assert.Equal(new[] { "Stats heartbeat Inflow Incentive 100" }, log.Split(Environment.NewLine).Where(l => l.StartsWith("Stats heartbeat")));
 		Assert.Equal(new[] { later }, User.PendingIncentives);
 	}
 
@@ -231,14 +268,11 @@ public class IncentiveTests : IDisposable
 	public void CollectedConfiguredIncentiveCountsAsItsNotificationsInflow(double minutesLate, bool engaged)
 	{
 		User.PendingIncentives.Add(Window(-minutesLate, 60, 300, new ConfiguredIncentive { Name = "Comeback" }));
-		double inflow = Stats.GetHeartbeatTotal("Inflow", "LN_Comeback");
-		int events = Stats.Events.Count;
 
-		Incentives.CollectRewards();
+		string log = Scene.Log(() => Incentives.CollectRewards());
 
-		Assert.Equal(inflow + 300, Stats.GetHeartbeatTotal("Inflow", "LN_Comeback"));
-		IEnumerable<object> engagements = Stats.Events.Skip(events).Where(e => e.Key == "notifEngaged").Select(e => e.Value["notifName"]);
-		Assert.Equal(engaged ? new object[] { "LN_Comeback" } : new object[0], engagements);
+		Assert.Contains("Stats heartbeat Inflow LN_Comeback 300", log);
+		Assert.Equal(engaged, log.Contains("Stats event notifEngaged {notifName=LN_Comeback}"));
 	}
 
 	[Fact]
@@ -312,7 +346,6 @@ public class IncentiveTests : IDisposable
 		Assert.Equal((2004, start.ToUniversalTime(), "Spring is here"), (scheduled.Id, scheduled.FireTimeUtc, scheduled.Title));
 	}
 
-	// Fails: Engine's Incentive.Clear marks the incentive collected, and this method re-adds the cleared instance.
 	[Fact]
 	public void NoonIncentiveIsAddedOnceAndStillPaysAfterBeingReplaced()
 	{

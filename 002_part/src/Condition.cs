@@ -5,7 +5,7 @@ using System.Linq;
 /// <summary>
 /// A rule that says whether something (an event, a notification) applies now. Local time.
 /// </summary>
-public class Condition
+public abstract class Condition
 {
     /// <summary>
     /// True when every condition holds; no conditions (empty or null) means always.
@@ -15,10 +15,7 @@ public class Condition
         return conditions == null || conditions.All(c => c.IsValid());
     }
 
-    public virtual bool IsValid()
-    {
-        return true;
-    }
+    public abstract bool IsValid();
 }
 
 /// <summary>

@@ -143,7 +143,7 @@ class IncentiveManager
                 {
                     startIndex = startIndex + 7; // length of "linkid="
                     var search = uri.Query.IndexOf("&", startIndex, StringComparison.Ordinal) - startIndex;
-                    var linkId = search > 0 ? uri.Query.Substring(startIndex, search) : uri.Query.Substring(startIndex);
+                    var linkId = search >= 0 ? uri.Query.Substring(startIndex, search) : uri.Query.Substring(startIndex);
                     if (!String.IsNullOrEmpty(linkId))
                     {
                         Instance.CreateAndFlushDailyLinkRewards(linkId);

@@ -31,20 +31,6 @@ public class NoonIncentive : NotifIncentive
         Notif.Fire();
         return this;
     }
-
-    override public Incentive DeepCopy()
-    {
-        return new NoonIncentive
-        {
-            Collected           = Collected,
-            Reward              = Reward != null ? Reward.DeepCopy() : null,
-            CreationTime        = CreationTime,
-            TargetTime          = TargetTime,
-            ExpireTime          = ExpireTime,
-            Notif               = Notif.DeepCopy(),
-            ForcedNotifID       = ForcedNotifID,
-        };
-    }
 }
 
 public class SaleIncentive : NotifIncentive
@@ -70,20 +56,6 @@ public class SaleIncentive : NotifIncentive
 
         Notif.Fire();
         return this;
-    }
-
-    override public Incentive DeepCopy()
-    {
-        return new SaleIncentive
-        {
-            Collected           = Collected,
-            Reward              = Reward != null ? Reward.DeepCopy() : null,
-            CreationTime        = CreationTime,
-            TargetTime          = TargetTime,
-            ExpireTime          = ExpireTime,
-            Notif               = Notif.DeepCopy(),
-            ForcedNotifID       = ForcedNotifID,
-        };
     }
 }
 
@@ -117,20 +89,6 @@ public class EventStartIncentive : NotifIncentive
         Notif.Fire();
         return this;
     }
-
-    override public Incentive DeepCopy()
-    {
-        return new EventStartIncentive
-        {
-            Collected           = Collected,
-            Reward              = Reward != null ? Reward.DeepCopy() : null,
-            CreationTime        = CreationTime,
-            TargetTime          = TargetTime,
-            ExpireTime          = ExpireTime,
-            Notif               = Notif.DeepCopy(),
-            ForcedNotifID       = ForcedNotifID,
-        };
-    }
 }
 
 /// <summary>
@@ -162,20 +120,5 @@ public class ConfiguredIncentive : NotifIncentive
 
         Notif.Fire();
         return this;
-    }
-
-    override public Incentive DeepCopy()
-    {
-        return new ConfiguredIncentive
-        {
-            Collected           = Collected,
-            Reward              = Reward != null ? Reward.DeepCopy() : null,
-            CreationTime        = CreationTime,
-            TargetTime          = TargetTime,
-            ExpireTime          = ExpireTime,
-            Notif               = Notif.DeepCopy(),
-            ForcedNotifID       = ForcedNotifID,
-            Name                = Name,
-        };
     }
 }
