@@ -127,11 +127,13 @@ public class SlotMachineTests
         Assert.Equal(multiplier, spin.Result.Winnings[0].Multiplier);
     }
 
-    [Fact]
-    public void MysteryWildRevealsWhatItBecame()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void MysteryWildRevealsWhatItBecame(bool cloned)
     {
         Symbol mystery = new Symbol { Name = "Mystery", Mystery = true };
-        Spin spin = Spin(Machine(c =>
+        SingleLineSlotMachine machine = Machine(c =>
         {
             c.Symbols.Add(mystery);
             c.Layout[1][2] = new WeightedSymbol { Symbol = mystery };
@@ -142,7 +144,8 @@ public class SlotMachineTests
                 Payout = Line(Seven, Seven, Seven),
                 WildChances = { new WildPayout { Multiplier = 1, Chance = 1, MysteryChance = 1 } },
             });
-        }));
+        });
+        Spin spin = Spin(cloned ? machine.Clone() : machine);
 
         Assert.Equal("Mystery", Payline(spin.Result)[1].Name);
         // The reveal is one of the lines the mystery symbol can become.
@@ -304,7 +307,8 @@ public class SlotMachineTests
         GameConfig.Instance.ProgressiveJackpotConfigs["Test"] = new ProgressiveJackpotConfig { SeedAmount = 1000, Contribution = 0.5, WinChance = 0 };
         SingleLineSlotMachine machine = Machine();
         Spin(machine, options: new SpinOptions { ProgressiveJackpotEnabled = true });
-        Spin spin = Spin(machine, options: new SpinOptions { ProgressiveJackpotEnabled = true });
+        // A clone spins into the same pool.
+        Spin spin = Spin(machine.Clone(), options: new SpinOptions { ProgressiveJackpotEnabled = true });
 
         Assert.Empty(spin.Result.Winnings);
         Assert.Equal(1010, machine.jackpotMachine.Pool);

@@ -232,6 +232,8 @@ namespace Engine
                         {
                             bool recorded = false;
                             SLNearHitHint hint = null;
+                            bool lossWild = hasWild;
+                            int lossMultiplier = multiplierTotal;
                             lc = LocalConfig.LossConfigs[h];
                             
                             if (lc.OptionalPatternType == SingleLineLossConfig.PatternType.NearHit)
@@ -240,10 +242,10 @@ namespace Engine
                                 {
                                     recorded = true;
                                     // The multiplier and wild flag are taken from the shifted
-                                    // near-hit payline, not the real one, so the loss is filed
-                                    // under the wild value it nearly hit.
-                                    hasWild = hint.PaylineHitting.ContainsAWild();
-                                    multiplierTotal = (int)hint.PaylineHitting.GetMultiplierTotal(Config);
+                                    // near-hit payline, not the real one, so this config files
+                                    // the loss under the wild value it nearly hit.
+                                    lossWild = hint.PaylineHitting.ContainsAWild();
+                                    lossMultiplier = (int)hint.PaylineHitting.GetMultiplierTotal(Config);
                                 }
                             }
                             else if (lc.OptionalPatternType == SingleLineLossConfig.PatternType.Default)
@@ -268,10 +270,10 @@ namespace Engine
                                 ShiftBucket<LossInfo> bucket = lb.NoWild;
                                 // A wild payline goes into the NoWild bucket unless the loss
                                 // config defines wild chances.
-                                if (hasWild && lc.DefinesWildChances)
+                                if (lossWild && lc.DefinesWildChances)
                                 {
-                                    if (!lb.WithWild.ContainsKey(multiplierTotal)) lb.WithWild[multiplierTotal] = new ShiftBucket<LossInfo>();
-                                    bucket = lb.WithWild[multiplierTotal];
+                                    if (!lb.WithWild.ContainsKey(lossMultiplier)) lb.WithWild[lossMultiplier] = new ShiftBucket<LossInfo>();
+                                    bucket = lb.WithWild[lossMultiplier];
                                 }
                                                             
                                 ShiftChance sc = (ShiftChance)shiftCount;
@@ -495,9 +497,9 @@ namespace Engine
         /// </summary>
         public SingleLineSlotMachine Clone()
         {
-            // The clone shares Buckets, CompleteLosses, LossBuckets and WinBuckets by reference,
-            // and gets its own list of the same features. MysteryPossibilities starts as a new
-            // empty dictionary, and jackpotMachine is not set.
+            // The clone shares Buckets, CompleteLosses, LossBuckets, WinBuckets,
+            // MysteryPossibilities and jackpotMachine by reference, and gets its own list of the
+            // same features.
             return new SingleLineSlotMachine()
             {
                 LocalConfig = this.LocalConfig,
@@ -505,6 +507,8 @@ namespace Engine
                 CompleteLosses = this.CompleteLosses,
                 LossBuckets = this.LossBuckets,
                 WinBuckets = this.WinBuckets,
+                MysteryPossibilities = this.MysteryPossibilities,
+                jackpotMachine = this.jackpotMachine,
                 Features = new List<ISlotFeature>(this.Features),
                 Rand = new Random(this.Rand.Next()), // new instance of Random based on sequence of this.Rand
             };

@@ -207,6 +207,7 @@ class IncentiveManager
                 continue;
             }
 
+            m_inFlightRequests.Add(pendingLinkIncentive.LinkId);
             requestManager.SendRequest(
                 "checkIncentive",
                 new Dictionary<string, object>
@@ -707,6 +708,7 @@ public class NotifIncentive : Incentive
             TargetTime          = TargetTime,
             ExpireTime          = ExpireTime,
             Notif               = Notif.DeepCopy(),
+            ForcedNotifID       = ForcedNotifID,
         };
     }
 }
@@ -746,6 +748,7 @@ public class DailyBonusCollectIncentive : NotifIncentive
             TargetTime          = TargetTime,
             ExpireTime          = ExpireTime,
             Notif               = Notif.DeepCopy(),
+            ForcedNotifID       = ForcedNotifID,
         };
     }
 }
@@ -791,6 +794,7 @@ public class WelcomeBackBonusIncentive : NotifIncentive
             TargetTime          = TargetTime,
             ExpireTime          = ExpireTime,
             Notif               = Notif.DeepCopy(),
+            ForcedNotifID       = ForcedNotifID,
         };
     }
 }
@@ -840,6 +844,7 @@ public class RetentionIncentive : NotifIncentive
             TargetTime          = TargetTime,
             ExpireTime          = ExpireTime,
             Notif               = Notif.DeepCopy(),
+            ForcedNotifID       = ForcedNotifID,
             CancelRangeMin      = CancelRangeMin,
             CancelRangeMax      = CancelRangeMax,
         };

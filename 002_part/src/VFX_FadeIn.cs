@@ -123,7 +123,7 @@ public class VFX_FadeIn : MonoBehaviour {
 	void Start()
 	{
 		// Both Start and OnEnable call DoFade, so on first activation the fade is started twice;
-		// the later tween takes over the same color property.
+		// the later tween kills the earlier one and takes over the same color property.
 		DoFade();	
 	}
 	
@@ -209,6 +209,10 @@ public class VFX_FadeIn : MonoBehaviour {
 	//---------------------------
 	private void FadeInSprite(spriteAni ani)
 	{
+		if (ani.myTween != null)
+		{
+			ani.myTween.Kill();
+		}
 		// The delay applies on every replay, not just the first one.
 		ani.myTween = HOTween.To(ani.mySprite, FadeDuration, 
 		                            new TweenParms().Prop("color", ani.originalColor).Delay(StartDelay));
@@ -218,6 +222,10 @@ public class VFX_FadeIn : MonoBehaviour {
 	//---------------------------
 	private void FadeInText(textAni ani)
 	{
+		if (ani.myTween != null)
+		{
+			ani.myTween.Kill();
+		}
 		ani.myTween = HOTween.To(ani.myMesh, FadeDuration, 
 		                         new TweenParms().Prop("color", ani.originalColor).Delay(StartDelay));
 		

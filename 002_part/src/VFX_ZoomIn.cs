@@ -53,6 +53,10 @@ public class VFX_ZoomIn : MonoBehaviour {
 	//--------------------
 	private void DoZoom()
 	{
+		if (myTween != null)
+		{
+			myTween.Kill();
+		}
 		myTween = HOTween.To(transform, Duration, 
 		                            new TweenParms().Prop("localScale",OriginalScale).Delay(Delay).Ease(EaseType));
 		
