@@ -42,10 +42,10 @@ namespace Engine
                 BreakingChainsSlotFeatureParams bcParams = featureParams.FirstOrDefault(p => p is BreakingChainsSlotFeatureParams) as BreakingChainsSlotFeatureParams;
                 if (bcParams != null && bcParams.IsEnabled)
                 {
-                    ChainLayout x = BreakingChainsSlotFeature.GetStartingLayout(config, bcParams);
-                    if (x != null)
+                    ChainLayout layout = BreakingChainsSlotFeature.GetStartingLayout(config, bcParams);
+                    if (layout != null)
                     {
-                        Features.Add(new BreakingChainsSlotFeature(x.DeepCopy()));
+                        Features.Add(new BreakingChainsSlotFeature(layout.DeepCopy()));
                     }                    
                 }
             }
@@ -132,15 +132,15 @@ namespace Engine
 
                     for (int m = 1; m < matchedPayouts.Count; m++)
                     {
-                        SingleLinePayoutConfig the = matchedPayouts[m];
-                        double theAmount = CalculatePayoutAmount(the, line);
+                        SingleLinePayoutConfig candidate = matchedPayouts[m];
+                        double candidateAmount = CalculatePayoutAmount(candidate, line);
                         
                         // Priority decides first. The calculated amount only breaks ties between
                         // equal priorities, so a higher-priority payout beats a bigger-paying one.
-                        if (the.Priority > payout.Priority || (the.Priority == payout.Priority && theAmount > payoutAmount))
+                        if (candidate.Priority > payout.Priority || (candidate.Priority == payout.Priority && candidateAmount > payoutAmount))
                         {
-                            payout = the;
-                            payoutAmount = theAmount;
+                            payout = candidate;
+                            payoutAmount = candidateAmount;
                         }
                     }
 
@@ -148,7 +148,7 @@ namespace Engine
 
                     WinBucket bucket = WinBuckets[payout];
 
-                    ShiftBucket<int> bytes = null;
+                    ShiftBucket<int> shiftBucket = null;
                     if (hasWild)
                     {
                         if (ContainsMysterySymbol(line))
@@ -169,15 +169,15 @@ namespace Engine
 
                                 // Note that we only have one list of don't cares ... we prepare for the case where we're able to monkey with the backend and add 
                                 // don't care shift chances and alot of the effects that would normally make each shift chance viable
-                                bytes = bucket.WinWithWild[multiplierTotal];
-                                if (!bytes.ContainsKey(ShiftChance.DontCare)) bytes.Add(ShiftChance.DontCare, new List<int>());
+                                shiftBucket = bucket.WinWithWild[multiplierTotal];
+                                if (!shiftBucket.ContainsKey(ShiftChance.DontCare)) shiftBucket.Add(ShiftChance.DontCare, new List<int>());
 
                                 // Add them all in there
-                                List<int> ints = bytes[ShiftChance.DontCare];
+                                List<int> dontCareStops = shiftBucket[ShiftChance.DontCare];
                                 // Several resolved lines can share a multiplier for the same
                                 // index, so the index is added once per multiplier. Without this
                                 // the index would be drawn more often.
-                                if (!ints.Contains(i)) bytes[ShiftChance.DontCare].Add(i);
+                                if (!dontCareStops.Contains(i)) dontCareStops.Add(i);
 
                                 // Keep track of them so we can add an anticipation hint later
                                 if (!MysteryPossibilities[i].ContainsKey(multiplierTotal)) MysteryPossibilities[i].Add(multiplierTotal, new List<PaylineSymbols>());
@@ -190,12 +190,12 @@ namespace Engine
                         else
                         {
                             if (!bucket.WinWithWild.ContainsKey(multiplierTotal)) bucket.WinWithWild.Add(multiplierTotal, new ShiftBucket<int>());
-                            bytes = bucket.WinWithWild[multiplierTotal];
+                            shiftBucket = bucket.WinWithWild[multiplierTotal];
                         }
                     }
                     else
                     {
-                        bytes = bucket.StandardWin;
+                        shiftBucket = bucket.StandardWin;
                     }
        
                     // The number of shifted reels doubles as the ShiftChance value. Two shifted
@@ -207,8 +207,8 @@ namespace Engine
                     // fallback, when the rolled shift bucket is missing or empty.
                     if (payout.ShiftBuckets[shiftCount] <= 0f) sc = ShiftChance.DontCare;
 
-                    if (!bytes.ContainsKey(sc)) bytes.Add(sc, new List<int>());
-                    bytes[sc].Add(i);
+                    if (!shiftBucket.ContainsKey(sc)) shiftBucket.Add(sc, new List<int>());
+                    shiftBucket[sc].Add(i);
                                         
                     ++bucketCount;
                 }
@@ -348,7 +348,7 @@ namespace Engine
                         WinBucket win = WinBuckets[payoutConfig];
                         // Wild multipliers are truncated to int to match the keys used when
                         // filling the buckets, so a multiplier of 2.5 looks for key 2.
-                        int m = (int)(wp.Multiplier);
+                        int m = (int)wp.Multiplier;
                         if (!win.WinWithWild.ContainsKey(m)) throw new Exception("Machine reels have no combinations to get a wild x" + wp.Multiplier + " but a probabilty is defined for payout: " + payoutConfig.Payout);
                         ShiftBucket<int> bucket = win.WinWithWild[m];
 
@@ -758,7 +758,7 @@ namespace Engine
                 List<int> reelPosition = new List<int>(new int[ReelCount]);
                 IndexToReelPosition(index, reelPosition);
 
-                List<int> shifts = new List<int>();
+                List<int> shifts;
                 PaylineSymbols payline = ReelPositionToSinglePayline(reelPosition, out shifts);
 
                 result.Result.MachineSymbols = ReelPositionToMachineSymbols(reelPosition);
@@ -815,7 +815,7 @@ namespace Engine
                 List<int> reelPosition = new List<int>(new int[ReelCount]);
                 IndexToReelPosition(eventualResult, reelPosition);
 
-                List<int> shifts = new List<int>();
+                List<int> shifts;
                 PaylineSymbols payline = ReelPositionToSinglePayline(reelPosition, out shifts);
 
                 result.Result.MachineSymbols = ReelPositionToMachineSymbols(reelPosition);
@@ -876,11 +876,11 @@ namespace Engine
                     if (!wildBucket.ContainsKey((int)wildPayout.Multiplier)) throw new Exception("Rolled for a wild with multiplier x" + wildPayout.Multiplier + " but didnt get any for " + payoutConfig.Payout);
 
                     multiplier = wildPayout.Multiplier;
-                    subBucket = wildBucket[(int)(wildPayout.Multiplier)];
+                    subBucket = wildBucket[(int)wildPayout.Multiplier];
 
                     // The mystery chance applies only after a wild win with that multiplier was
                     // rolled.
-                    if (wildPayout.MysteryChance > 0) isMysteryWild = (NextDouble(options) < (wildPayout.MysteryChance));
+                    if (wildPayout.MysteryChance > 0) isMysteryWild = NextDouble(options) < wildPayout.MysteryChance;
                 }
 
                 //roll the dice and get what shift bucket we land in
@@ -951,7 +951,7 @@ namespace Engine
                     {
                         // A replay multiplies the total. A ReplayCount of 2 on a x3 wild gives 3 *
                         // 3 = 9.
-                        multiplier = multiplier * (1 + (resultReplayChance.ReplayCount));
+                        multiplier = multiplier * (1 + resultReplayChance.ReplayCount);
                         if (resultReplayChance.ReplayCount == 0)
                         {
                             // A rolled replay with count 0 is marked -1, so it is not confused
@@ -968,7 +968,7 @@ namespace Engine
                 //Now we have a single result so reverse lookup the reels from the result index
                 List<int> reelPosition = IndexToReelPosition(eventualResult, new List<int>(new int[ReelCount]));
 
-                List<int> shifts = new List<int>();
+                List<int> shifts;
                 PaylineSymbols payline = ReelPositionToSinglePayline(reelPosition, out shifts);
 
                 result.Result.MachineSymbols = ReelPositionToMachineSymbols(reelPosition);
@@ -976,7 +976,7 @@ namespace Engine
 
                 //////////////
                 //In the case of Scatter, do something different
-                if ((payoutConfig.Payout is ScatterPayout))
+                if (payoutConfig.Payout is ScatterPayout)
                 {
                     ScatterPayout scatter = payoutConfig.Payout as ScatterPayout;
                     MachineSymbols finalMachineSymbols = ReelPositionToMachineSymbols(reelPosition);
@@ -993,12 +993,11 @@ namespace Engine
                     });
                 }
                 //////////////
-                else if ((payoutConfig.Payout is UnorderedLinePayout))
+                else if (payoutConfig.Payout is UnorderedLinePayout)
                 {
                     // Make a set of symbols that we specifically were looking for, when we matched the unordered line.
                     PaylineSymbols lineSymbols = payline;
                     PaylineSymbols teasingSymbols = new PaylineSymbols();
-                    int idx = 0;
                     List<Symbol> desiredSymbols = payoutConfig.Payout.GetMatchingSymbols();
                     for ( int i = 0; i < payline.Count; i++ ) {
                         for ( int j = 0; j < desiredSymbols.Count; j++ ) {
@@ -1006,7 +1005,6 @@ namespace Engine
                             // for each when it is wild, so it can appear more than once.
                             if (payline[i].Symbol.Name == desiredSymbols[j].Name || payline[i].Symbol.IsWild() ) {
                                 teasingSymbols.Add( payline[i] );
-                                idx ++;
                             }
                         }
                     }
@@ -1201,8 +1199,8 @@ namespace Engine
         {
             // With 5 visible symbols this gives 2. The stop moves up two so it names the top
             // visible row instead of the payline row.
-            int a = (int)(this.Config.VisibleSymbolsPerReel / 2.0f);
-            return OffsetReelPosition(position, -a);
+            int middle = this.Config.VisibleSymbolsPerReel / 2;
+            return OffsetReelPosition(position, -middle);
         }
 
         /// <summary>
@@ -1343,10 +1341,9 @@ namespace Engine
             line.Payline = new Payline(this.Config.ReelCount, this.Config.VisibleSymbolsPerReel);
 
             bool[] mask = new bool[this.Config.VisibleSymbolsPerReel];
-            int mid = this.Config.VisibleSymbolsPerReel / 2;
             // The payline mask marks only the middle row of every reel. With 3 visible symbols,
             // row 1 is marked.
-            mask[mid] = true;
+            mask[middle] = true;
 
             MachineMask all = line.Payline.Mask;
             for (int i = 0; i < this.Config.ReelCount; i++)
@@ -1527,8 +1524,8 @@ namespace Engine
             List<int> position = OffsetReelPosition(finalPosition, mid);
 
             // Get the symbol positions at that final index
-            List<int> shift = null;
-            PaylineSymbols payline = ReelPositionToSinglePayline(position, out shift);
+            List<int> shifts;
+            PaylineSymbols payline = ReelPositionToSinglePayline(position, out shifts);
 
             List<SingleLinePayoutConfig> matches = FindPayouts(payline, position);
             return (from c in matches
@@ -1788,13 +1785,13 @@ namespace Engine
                         rfe.Weight = Convert.ToInt32((percentHit * firstDivisor * splitChance) * precisionFactor / ks.Value.Count);
                         rfe.Index = ind;
 
-                        List<int> shifts=null;
+                        List<int> shifts;
                         List<int> indexes = new List<int>(new int[ReelCount]);
                         PaylineSymbols payline = ReelPositionToSinglePayline(IndexToReelPosition(ind, indexes), out shifts);
                         rfe.PopulateShiftMasks(shifts);
 
                         // Standard wins write the base amount, with no wild multiplier.
-                        rfe.Winnings = new List<Resource>() { new Resource() { Name = kv.Key.Payout.RewardType, Count = kv.Key.Payout.Amount } }; ;
+                        rfe.Winnings = new List<Resource>() { new Resource() { Name = kv.Key.Payout.RewardType, Count = kv.Key.Payout.Amount } };
                         rfe.WinMask = 0;
 
                         foreach(SymbolWithPosition sp in payline)
@@ -1852,7 +1849,7 @@ namespace Engine
                             rfe.Weight = Convert.ToInt32((percentHit * wildResult * splitChance) * precisionFactor / ks.Value.Count);
                             rfe.Index = ind;
 
-                            List<int> shifts = null;
+                            List<int> shifts;
                             List<int> indexes = new List<int>(new int[ReelCount]);
                             PaylineSymbols payline = ReelPositionToSinglePayline(IndexToReelPosition(ind, indexes), out shifts);
                             
@@ -1869,7 +1866,6 @@ namespace Engine
                                 
 
                             rfe.WinMask = 0;
-                            int idx = 0;
                             foreach (SymbolWithPosition sp in payline)
                             {
                                 rfe.WinMask *= 10;
@@ -1883,11 +1879,11 @@ namespace Engine
                                         if (MysteryPossibilities.ContainsKey(ind) && wild != null)
                                         {
                                             List<PaylineSymbols> lines = MysteryPossibilities[ind][(int)wild.Multiplier];
-                                            PaylineSymbols random = lines[0];
+                                            PaylineSymbols firstLine = lines[0];
                                             // Writes the multipliers of the first three payline
                                             // symbols of the first resolved line, so this format
                                             // covers three reels.
-                                            rfe.MysteryWild = ":MW=" + random[0].Symbol.Multiplier + "," + random[1].Symbol.Multiplier + "," + random[2].Symbol.Multiplier;
+                                            rfe.MysteryWild = ":MW=" + firstLine[0].Symbol.Multiplier + "," + firstLine[1].Symbol.Multiplier + "," + firstLine[2].Symbol.Multiplier;
                                         }
                                         else
                                         {
@@ -1898,7 +1894,6 @@ namespace Engine
                                     }
                                         
                                 }
-                                ++idx;
                             }
 
                             PopulateShifts(ind, rfe);
@@ -1929,25 +1924,18 @@ namespace Engine
                 results.Add(rfe);
             }
 
-            int entries = results.Count;
             // Entries are written in ascending combination index order. An index can appear more
             // than once when it sits in several buckets.
             results.Sort(delegate(ResultsFileEntry a, ResultsFileEntry b) { return a.Index.CompareTo(b.Index); });
-
-            int rollingTotal = 0;
-            foreach (ResultsFileEntry ctgre in results)
-            {
-                rollingTotal += ctgre.Weight;
-            }
 
             ASCIIEncoding ae = new ASCIIEncoding();
 
             // Results.dat is overwritten on every run.
             using (FileStream output = new FileStream(path + "/Results.dat", FileMode.Create))
             {
-                foreach (ResultsFileEntry ctgre in results)
+                foreach (ResultsFileEntry entry in results)
                 {
-                    var bytes = ae.GetBytes(ctgre.GetFileString());
+                    var bytes = ae.GetBytes(entry.GetFileString());
                     output.Write(bytes, 0, bytes.Length);
                 }
             }
@@ -2147,10 +2135,10 @@ namespace Engine
                 // With no winnings, "0" is written as the winnings field.
                 if (Winnings.Count == 0) return "0";
                 string output = "";
-                foreach (Resource rtgi in Winnings)
+                foreach (Resource winning in Winnings)
                 {
                     string res = "";
-                    switch (rtgi.Name)
+                    switch (winning.Name)
                     {
                         case "Credits":
                             res = "0";
@@ -2172,7 +2160,7 @@ namespace Engine
                     {
                         output += ",";
                     }
-                    output += res + "=" + rtgi.Count;
+                    output += res + "=" + winning.Count;
                 }
 
                 return output;
@@ -2188,12 +2176,12 @@ namespace Engine
                 // Replay chances are written comma-separated after ":RP=". With none, the whole
                 // section is left out.
                 string output = ":RP=";
-                if (ReplayChances.Count() > 0)
+                if (ReplayChances.Count > 0)
                 {
                     int runningCount = 0;
                     foreach (int i in ReplayChances)
                     {
-                        if (runningCount < ReplayChances.Count() - 1) output += i + ",";
+                        if (runningCount < ReplayChances.Count - 1) output += i + ",";
                         else output += i;
                         ++runningCount;
                     }
