@@ -7,13 +7,13 @@ namespace Engine
 		public WildBurstDisplayMechanic()
 		{
 			// Points starts as an empty list, so callers can add to it without a null check.
-			this.Points = new List<Engine.Point>();
+			this.Points = new List<Point>();
 		}
 
 		public Symbol WildSymbol { get; set; }
 
-		public Engine.Config.WildBurstShape Shape { get; set; }
+		public Config.WildBurstShape Shape { get; set; }
 
-		public List<Engine.Point> Points { get; set; }
+		public List<Point> Points { get; set; }
 	}
 }

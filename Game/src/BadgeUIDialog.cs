@@ -68,7 +68,7 @@ public class BadgeUIDialog : DialogView
 			y = 0f;		
 		}
 
-		int index = 0;
+		int rowIndex = 0;
         int paddingLength = 20;
 		float spacingLength = 110 + paddingLength;
 		float spacingHeight = 110 + paddingLength;
@@ -82,23 +82,23 @@ public class BadgeUIDialog : DialogView
             var item = Instantiate(BadgeUIItemPrefab, Vector3.zero, Quaternion.identity) as BadgeUIItem;
 
 			item.transform.parent = ScrollingPanel.transform;
-			item.transform.localPosition = new Vector3(xValue + (spacingLength * columnIndex), y - index * spacingHeight * 1f, -1);
+			item.transform.localPosition = new Vector3(xValue + (spacingLength * columnIndex), y - rowIndex * spacingHeight, -1);
 			item.transform.localScale = new Vector3(1, 1, 1);
 
 			// The flat index, row × 4 + column, picks the tilt angle for the badge.
-			item.Init(challengeData, index * columns + columnIndex);
+			item.Init(challengeData, rowIndex * columns + columnIndex);
             columnIndex++;
             if (columnIndex >= columns)
             {
                 columnIndex = 0;
-                index += 1;
+                rowIndex += 1;
             }
 		}
 
         // Scroll length covers the rows beyond the first, with a minimum of one row. Example: 9
         // items make 3 rows, so the length is 2 × 130 + y = 260, or 220 when the coming-soon text
         // shows.
-        ScrollingArea.ContentLength = Math.Max((int)Math.Ceiling(((float)ChallengeDataList.Count / (float)columns))-1,1) * spacingHeight + y;
+        ScrollingArea.ContentLength = Math.Max((int)Math.Ceiling((float)ChallengeDataList.Count / columns)-1,1) * spacingHeight + y;
 
 		StatsManager.Instance.LogEvent("challengeBookViewed", new Dictionary<string, object>
 			{

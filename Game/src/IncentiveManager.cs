@@ -252,7 +252,7 @@ class IncentiveManager
 
     protected void ProcessLinkReward(Dictionary<string, object> result, LinkIncentive pendingLinkIncentive)
     {
-        var responseCode = (result["response"] as string);
+        var responseCode = result["response"] as string;
         switch (responseCode)
         {
             case "success":
@@ -465,11 +465,7 @@ class IncentiveManager
             }
         }
 
-        User.PendingIncentives.RemoveAll(i =>
-        {
-            bool t = true;
-            return i.Collected == t;
-        });
+        User.PendingIncentives.RemoveAll(i => i.Collected);
 
         if(collected.Count > 0)
         {
@@ -634,8 +630,8 @@ class IncentiveManager
         var sb = new StringBuilder();
         foreach(var i in User.PendingIncentives)
         {
-            string t = i is ConfiguredIncentive ? (i as ConfiguredIncentive).Name : i.GetType().ToString();
-            sb.Append(t + " Target: " + i.TargetTime.ToString() + " Expire: " + i.ExpireTime.ToString() + "\r\n");
+            string name = i is ConfiguredIncentive ? (i as ConfiguredIncentive).Name : i.GetType().ToString();
+            sb.Append(name + " Target: " + i.TargetTime.ToString() + " Expire: " + i.ExpireTime.ToString() + "\r\n");
         }
         return sb.ToString();
     }

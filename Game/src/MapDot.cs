@@ -24,7 +24,7 @@ public class MapDot : MonoBehaviour
         float timescale = .5f;
         if (UserManager.Instance.User.Level.LevelNum > 5)
         {
-            timescale = 5f / (float)UserManager.Instance.User.Level.LevelNum;
+            timescale = 5f / UserManager.Instance.User.Level.LevelNum;
         }
 
 		yield return new WaitForSeconds(Level * timescale);

@@ -28,7 +28,7 @@ public class Modifier
         foreach (var obj in config)
         {
             var dict = obj as Dictionary<string, object>;
-            switch ((dict["Type"] as string))
+            switch (dict["Type"] as string)
             {
                 case BonusXPModifier.ConfigKey:
                     modifiers.Add(new BonusXPModifier(dict["Machines"] as string, Convert.ToDouble(dict["XPMultiplier"])));
